@@ -3,12 +3,12 @@ namespace NGBridge
     public class Product
     {
         /// <summary>
-        /// Only SQLServer gets its own key; every other EProduct value falls through to the shared
+        /// Only ViEmuSQL gets its own key; every other EProduct value falls through to the shared
         /// VS key.
         /// </summary>
         public static string GetRegKeyForProduct(EProduct _product)
         {
-            if (_product == EProduct.SQLServer)
+            if (_product == EProduct.ViEmuSQL)
             {
                 return "Software\\Dranoto\\ViEmuSQL\\Preferences";
             }

@@ -1,0 +1,8 @@
+namespace NGBridge
+{
+    public enum EProduct
+    {
+        ViEmuVS,
+        ViEmuSQL
+    }
+}
