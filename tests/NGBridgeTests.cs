@@ -45,13 +45,15 @@ namespace Tests
     public class LicenseStoreTests
     {
         [Fact]
-        public void SavedKeyIsRemovedOnce()
+        public void SavedKeyNamesItsLicenseeAndIsRemovedOnce()
         {
             ProductData product = new ProductData(EProduct.ViEmuSQL);
             string key = "Jane Doe\n" + product.FullName() + "\nABCD";
             Assert.True(LicenseTools.SaveLicenseKey(key, product.ShortName(), product.FullName()));
             Assert.Equal(key, Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Dranoto\\ViEmuSQL").GetValue("LicenseKey"));
+            Assert.Equal("Jane Doe", LicenseTools.GetLicenseeName(product.ShortName()));
             Assert.True(LicenseTools.RemoveLicenseKey(product.ShortName()));
+            Assert.Equal("", LicenseTools.GetLicenseeName(product.ShortName()));
             Assert.False(LicenseTools.RemoveLicenseKey(product.ShortName()));
         }
     }

@@ -9,12 +9,17 @@ namespace NGBridge
     /// </summary>
     public static class LicenseTools
     {
+        static string[] KeyLines(string text)
+        {
+            return Array.FindAll(text.Split('\r', '\n'), l => l.Trim().Length > 0);
+        }
+
         /// <summary>
         /// match_product is only set when the text has the shape of a key.
         /// </summary>
         public static bool EditBoxHasLicenseKey(string text, string fullName, ref bool match_product)
         {
-            string[] lines = Array.FindAll(text.Split('\r', '\n'), l => l.Trim().Length > 0);
+            string[] lines = KeyLines(text);
             if (lines.Length < 3)
                 return false;
             match_product = lines[1].Contains(fullName);
@@ -52,6 +57,16 @@ namespace NGBridge
             hk.DeleteValue("LicenseKey");
             hk.Close();
             return true;
+        }
+
+        /// <summary>
+        /// The stored key's first line, the user name; "" when no key is stored.
+        /// </summary>
+        public static string GetLicenseeName(string shortName)
+        {
+            RegistryKey hk = Registry.CurrentUser.OpenSubKey("Software\\Dranoto\\" + shortName);
+            string text = hk == null ? null : hk.GetValue("LicenseKey") as string;
+            return text == null ? "" : KeyLines(text)[0].Trim();
         }
     }
 }

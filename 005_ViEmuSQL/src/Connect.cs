@@ -288,7 +288,7 @@ namespace ViEmuSQL
 
 			// The hub is initialized before any UI is built. It runs outside the try block, so a
 			// failure here escapes AddUI and is not silently ignored.
-			Hub.Get().Initialize(null);
+			Hub.Get().Initialize(applicationObject);
 			try
 			{
 				CommandBars dteCommandBars = (CommandBars)applicationObject.CommandBars;
