@@ -29,37 +29,52 @@ namespace Tests
 
     public class KeyboardInfoTests
     {
-        static KeyStateInfo PollUntilPressedIs(bool pressed)
+        static KeyStateInfo PollUntil(Keys key, Predicate<KeyStateInfo> done)
         {
-            KeyStateInfo state = KeyboardInfo.GetKeyState(Keys.A);
-            for (int i = 0; i < 100 && state.IsPressed != pressed; i++)
+            KeyStateInfo state = KeyboardInfo.GetKeyState(key);
+            for (int i = 0; i < 100 && !done(state); i++)
             {
                 Thread.Sleep(20);
-                state = KeyboardInfo.GetKeyState(Keys.A);
+                state = KeyboardInfo.GetKeyState(key);
             }
             return state;
         }
 
         [Fact]
-        public void HeldKeyReadsPressedAndToggledOnFirstCallOnly()
+        public void HeldKeyReadsPressedUntilReleased()
         {
             // The display lets a key go when the client that pressed it leaves, so xdotool stays.
             Process holder = Process.Start("xdotool", "keydown a sleep 30");
             try
             {
-                KeyStateInfo first = PollUntilPressedIs(true);
-                Assert.True(first.IsPressed);
-                Assert.True(first.IsToggled);
-                KeyStateInfo second = KeyboardInfo.GetKeyState(Keys.A);
-                Assert.True(second.IsPressed);
-                Assert.False(second.IsToggled);
+                Assert.True(PollUntil(Keys.A, s => s.IsPressed).IsPressed);
+                Assert.True(KeyboardInfo.GetKeyState(Keys.A).IsPressed);
             }
             finally
             {
                 Process.Start("xdotool", "keyup a").WaitForExit();
                 holder.Kill();
             }
-            Assert.False(PollUntilPressedIs(false).IsPressed);
+            Assert.False(PollUntil(Keys.A, s => !s.IsPressed).IsPressed);
+        }
+
+        [Fact]
+        public void CapsLockReadsToggledAfterItIsReleasedUntilPressedAgain()
+        {
+            Process holder = Process.Start("xdotool", "key Caps_Lock sleep 30");
+            try
+            {
+                KeyStateInfo state = PollUntil(Keys.CapsLock, s => s.IsToggled);
+                Assert.False(state.IsPressed);
+                Assert.True(state.IsToggled);
+                Assert.True(KeyboardInfo.GetKeyState(Keys.CapsLock).IsToggled);
+                Process.Start("xdotool", "key Caps_Lock").WaitForExit();
+                Assert.False(PollUntil(Keys.CapsLock, s => !s.IsToggled).IsToggled);
+            }
+            finally
+            {
+                holder.Kill();
+            }
         }
     }
 }

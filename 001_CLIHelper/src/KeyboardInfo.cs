@@ -15,6 +15,13 @@ namespace CLI_Helper
         /// <param name="vKey">Virtual-Key Code</param>
         [DllImport("user32")]
         private static extern short GetAsyncKeyState(int vKey);
+
+        /// <summary>
+        /// Gets the key state as this thread's input last saw it; its low bit is the toggle state
+        /// </summary>
+        /// <param name="vKey">Virtual-Key Code</param>
+        [DllImport("user32", EntryPoint = "GetKeyState")]
+        private static extern short NativeGetKeyState(int vKey);
  
         private KeyboardInfo(){}
  
@@ -32,8 +39,9 @@ namespace CLI_Helper
             // determine if key is toggled on or off
             byte[] ba = BitConverter.GetBytes(iKeyState);
             // BitConverter follows machine byte order; on little-endian Windows ba[0] is the low
-            // byte and ba[1] the high byte. Only an exact low byte of 1 counts as toggled.
-            bool bToggled = ba[0] == 1 ? true : false;
+            // byte and ba[1] the high byte. GetAsyncKeyState's low bit only says that the key went
+            // down since the last call, so the toggle state is GetKeyState's low bit.
+            bool bToggled = (NativeGetKeyState((int)key) & 1) == 1 ? true : false;
                          
             // determine if key currently depressed
             bool bPressed = ba[1] == 128 ? true : false;

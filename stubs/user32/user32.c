@@ -1,9 +1,12 @@
 /*
- * Stand-in for user32.dll under Mono: the one call KeyboardInfo makes, GetAsyncKeyState,
- * answered from the keyboard of the X display (DISPLAY) through Xlib. Not the Windows library.
+ * Stand-in for user32.dll under Mono: the two calls KeyboardInfo makes, GetAsyncKeyState and
+ * GetKeyState, answered from the keyboard of the X display (DISPLAY) through Xlib. Not the
+ * Windows library.
  *
  * As GetAsyncKeyState documents: 0x8000 while the key is down now, and the low bit when it
- * went down since the previous call for that key. Only the virtual-key codes a caller names
+ * went down since the previous call for that key. GetKeyState: 0x8000 while the key is down,
+ * and the low bit while Caps Lock is on (the display's Lock modifier), the one toggle key
+ * mapped here. Only the virtual-key codes a caller names
  * with one Keys value are mapped (letters, digits, Shift, Control, Menu, Caps Lock, Escape,
  * Space, Return); any other code, or no display, answers 0.
  */
@@ -29,26 +32,50 @@ static int KeysymsFor(int vKey, KeySym *sym)
 	return 0;
 }
 
-short GetAsyncKeyState(int vKey)
+/* 1 while a key of the code is down, 0 when none is, -1 for an unmapped code or no display. */
+static int IsDown(int vKey)
 {
 	KeySym sym[2];
 	char keys[32];
 	int n = KeysymsFor(vKey, sym), down = 0, i;
-	short state;
 
 	if (n == 0)
-		return 0;
+		return -1;
 	if (s_display == NULL && (s_display = XOpenDisplay(NULL)) == NULL)
-		return 0;
+		return -1;
 	XQueryKeymap(s_display, keys);
 	for (i = 0; i < n; i++) {
 		KeyCode code = XKeysymToKeycode(s_display, sym[i]);
 		if (code != 0 && (keys[code / 8] & (1 << (code % 8))))
 			down = 1;
 	}
+	return down;
+}
+
+short GetAsyncKeyState(int vKey)
+{
+	int down = IsDown(vKey);
+	short state;
+
+	if (down < 0)
+		return 0;
 	state = down ? (short)0x8000 : 0;
 	if (down && !s_wasDown[vKey & 0xFF])
 		state |= 1;
 	s_wasDown[vKey & 0xFF] = (char)down;
 	return state;
+}
+
+short GetKeyState(int vKey)
+{
+	Window root, child;
+	int rootX, rootY, x, y;
+	unsigned int mask = 0;
+	int down = IsDown(vKey);
+
+	if (down < 0)
+		return 0;
+	if (vKey == 0x14)
+		XQueryPointer(s_display, DefaultRootWindow(s_display), &root, &child, &rootX, &rootY, &x, &y, &mask);
+	return (short)((down ? 0x8000 : 0) | ((mask & LockMask) ? 1 : 0));
 }
