@@ -94,6 +94,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ReloadOverCommandsLeftFromAnEarlierSessionRebuildsTheMenu()
+        {
+            // The commands outlive a session that did not remove them; the temporary menu does not.
+            Controls("MenuBar").Find(c => c.Caption == "ViEm&u").Delete(true);
+            m_host.Start();
+            CommandBarPopup menu = (CommandBarPopup)Controls("MenuBar").Find(c => c.Caption == "ViEm&u");
+            List<CommandBarControl> items = menu.Controls.Cast<CommandBarControl>().ToList();
+            Assert.Equal(9, items.Count);
+            Assert.Equal(new[] { "ViEmu &web site", "Enter &License Key" }, items.Where(c => c.BeginGroup).Select(c => c.Caption));
+            Assert.True(m_host.Run("ToggleViEmu"));
+            Assert.Equal(MsoButtonStyle.msoButtonCaption, ((CommandBarButton)items[0]).Style);
+        }
+
+        [Fact]
+        public void CommandsAnswerWhenTheMenuCouldNotBeBuilt()
+        {
+            EditorHost host = new EditorHost();
+            ((CommandBars)host.Dte.CommandBars)["MenuBar"].Controls.Cast<CommandBarControl>().First(c => c.Caption == "Tools").Delete(true);
+            host.Start();
+            Assert.True(host.Run("ToggleViEmu"));
+            Assert.False(Hub.Get().IsViEmuEnabled());
+        }
+
+        [Fact]
         public void OnlyUserClosedRemovesTheMenuAndItsCommands()
         {
             m_host.Stop(ext_DisconnectMode.ext_dm_SolutionClosed);

@@ -263,9 +263,11 @@ namespace ViEmuSQL
 				    CmdName.CompareTo(addInInstance.ProgID + "." + m_qSettingsCmdName) == 0)
 				{
 					// The toggle button's style is refreshed on every status query for a menu
-					// command. This keeps the icon in step with the enabled state even when
-					// emulation is changed somewhere other than this menu.
+					// command, once the button exists. This keeps the icon in step with the enabled
+					// state even when emulation is changed somewhere other than this menu.
 					StatusOption = vsCommandStatus.vsCommandStatusEnabled | vsCommandStatus.vsCommandStatusSupported;
+					if (m_qToggleViEmuBt == null)
+						return;
 					if (Hub.Get().IsViEmuEnabled())
 						m_qToggleViEmuBt.Style = MsoButtonStyle.msoButtonIconAndCaption;
 					else
@@ -386,14 +388,18 @@ namespace ViEmuSQL
 		{
 			Commands2 commands = applicationObject.Commands as Commands2;
 			object[] commandsArray = null;
-			// When a command with this full name already exists, it is kept, and no new command or
-			// menu control is added for it. The method then returns null rather than a button. A
-			// failed lookup throws, and that exception is only the signal to create the command.
-			try // if this exists then we use it and that's it, otherwise we create it
+			// When a command with this full name already exists, it is kept and no new command is
+			// added, but the new menu still gets a control for it. A failed lookup throws, and that
+			// exception is only the signal to create the command.
+			try // if this exists then we use it, otherwise we create it
 			{
 				_command = applicationObject.Commands.Item(addInInstance.ProgID + "." + _name, -1);
 				if (_command != null)
-					return null;
+				{
+					CommandBarButton existingButton = (CommandBarButton)_command.AddControl(m_qViEmuMenu.CommandBar, m_qViEmuMenu.Controls.Count + 1);
+					existingButton.Visible = true;
+					return existingButton;
+				}
 			}
 			catch (Exception)
 			{}
@@ -419,6 +425,8 @@ namespace ViEmuSQL
 		/// </summary>
 		void CheckAndSetEnableCmdIcon()
 		{
+			if (m_qToggleViEmuBt == null)
+				return;
 			if (Hub.Get().IsViEmuEnabled())
 				m_qToggleViEmuBt.Style = MsoButtonStyle.msoButtonIconAndCaption;
 			else
