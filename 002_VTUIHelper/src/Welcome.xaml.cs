@@ -36,7 +36,10 @@ namespace VTUIHelper
             // Stores the inverse of the check box: ticked writes 0, unticked writes 1. This runs
             // whatever the licence dialog did.
             if (hk != null)
+            {
                 hk.SetValue("ShowWelcome", DontShowWelcome.IsChecked == null ? (bool?)null : !(bool)DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
+                hk.Close();
+            }
 
             Close();
         }

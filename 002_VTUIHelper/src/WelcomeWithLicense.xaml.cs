@@ -42,7 +42,10 @@ namespace VTUIHelper
             // Stores the inverse of the check box: ticked writes 0 (don't show again), unticked
             // writes 1.
             if (hk != null)
+            {
                 hk.SetValue("ShowWelcome", DontShowWelcome.IsChecked == null ? (bool?)null : !(bool)DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
+                hk.Close();
+            }
 
             Close();
         }

@@ -61,6 +61,7 @@ namespace VTUIHelper {
                 // Stores the inverse of the checkbox, so checking it writes false for ShowWelcome.
                 // The value passed is a nullable bool.
                 key.SetValue("ShowWelcome", !DontShowWelcome.IsChecked, RegistryValueKind.DWord);
+                key.Close();
             }
             // The window closes even if no key could be opened or created, in which case nothing
             // is saved.
