@@ -64,7 +64,7 @@ namespace Tests
             Process holder = Process.Start("xdotool", "key Caps_Lock sleep 30");
             try
             {
-                KeyStateInfo state = PollUntil(Keys.CapsLock, s => s.IsToggled);
+                KeyStateInfo state = PollUntil(Keys.CapsLock, s => s.IsToggled && !s.IsPressed);
                 Assert.False(state.IsPressed);
                 Assert.True(state.IsToggled);
                 Assert.True(KeyboardInfo.GetKeyState(Keys.CapsLock).IsToggled);
