@@ -77,14 +77,14 @@ namespace ViEmuSQL
 		///Implements the OnConnection method of the IDTExtensibility2 interface.
 		///Receives notification that the Add-in is being loaded.
 		/// </summary>
-		/// <param name='application'>
+		/// <param name='Application'>
 		///Root object of the host application.
 		/// <para>Type: EnvDTE._DTE</para>
 		///</param>
-		/// <param name='connectMode'>Describes how the Add-in is being loaded.
+		/// <param name='ConnectMode'>Describes how the Add-in is being loaded.
 		/// <para>Type: Extensibility.ext_ConnectMode</para>
 		///</param>
-		/// <param name='addInInst'>Object representing this Add-in.
+		/// <param name='AddInInst'>Object representing this Add-in.
 		/// <para>Type: EnvDTE.AddIn</para>
 		///</param>
 		/// <param name='custom'>Array of parameters that are host application specific.</param>
@@ -124,7 +124,7 @@ namespace ViEmuSQL
 		///Implements the OnDisconnection method of the IDTExtensibility2 interface.
 		///Receives notification that the Add-in is being unloaded.
 		/// </summary>
-		/// <param name='disconnectMode'>Describes how the Add-in is being unloaded.
+		/// <param name='removeMode'>Describes how the Add-in is being unloaded.
 		/// <para>Type: Extensibility.ext_DisconnectMode</para>
 		///</param>
 		/// <param name='custom'>Array of parameters that are host application specific.</param>
@@ -171,10 +171,10 @@ namespace ViEmuSQL
 		///Implements the Exec method of the IDTCommandTarget interface.
 		///This is called when the command is invoked.
 		/// </summary>
-		/// <param name='commandName'>The name of the command to execute.</param>
-		/// <param name='executeOption'>Describes how the command should be run.</param>
-		/// <param name='varIn'>Parameters passed from the caller to the command handler.</param>
-		/// <param name='varOut'>Parameters passed from the command handler to the caller.</param>
+		/// <param name='CmdName'>The name of the command to execute.</param>
+		/// <param name='ExecuteOption'>Describes how the command should be run.</param>
+		/// <param name='VariantIn'>Parameters passed from the caller to the command handler.</param>
+		/// <param name='VariantOut'>Parameters passed from the command handler to the caller.</param>
 		/// <param name='handled'>Informs the caller if the command was handled or not.</param>
 		/// <seealso class='Exec' />
 		public virtual void Exec(string CmdName, vsCommandExecOption ExecuteOption, ref object VariantIn, ref object VariantOut, ref bool handled)
@@ -243,10 +243,10 @@ namespace ViEmuSQL
 		///Implements the QueryStatus method of the IDTCommandTarget interface.
 		///This is called when the client is determining whether a given command is enabled.
 		/// </summary>
-		/// <param name='commandName'>The name of the command to determine state for.</param>
-		/// <param name='neededText'>Text that is needed for the command.</param>
-		/// <param name='status'>The state of the command in the client.</param>
-		/// <param name='commandText'>Text requested by the neededText parameter.</param>
+		/// <param name='CmdName'>The name of the command to determine state for.</param>
+		/// <param name='NeededText'>Text that is needed for the command.</param>
+		/// <param name='StatusOption'>The state of the command in the client.</param>
+		/// <param name='CommandText'>Text requested by the NeededText parameter.</param>
 		/// <seealso class='Exec' />
 		public virtual void QueryStatus(string CmdName, vsCommandStatusTextWanted NeededText, ref vsCommandStatus StatusOption, ref object CommandText)
 		{
@@ -284,7 +284,7 @@ namespace ViEmuSQL
 		{
 			int iPos;
 			string sMenuBarCmd = "MenuBar";
-			string sMenuBarViewCmd = "Tools";
+			string sMenuBarToolsCmd = "Tools";
 			string sEditorMenuCmd = "Code Window";
 			string sStandardCmd = "Standard";
 
@@ -297,13 +297,13 @@ namespace ViEmuSQL
 
 				CommandBar oStandardCommandBar = dteCommandBars[sStandardCmd];
 				CommandBar activeMenuBar = dteCommandBars[sMenuBarCmd]; // this is the main VS menu
-				CommandBar oMenuBarViewCommandBar1 = GetCommandBarPopup(activeMenuBar, sMenuBarViewCmd);
+				CommandBar oToolsCommandBar = GetCommandBarPopup(activeMenuBar, sMenuBarToolsCmd);
 				CommandBar oEditorContextCommandBar = dteCommandBars[sEditorMenuCmd];
 				
 				// The new popup goes one slot to the right of the Tools menu. The Tools command
 				// bar's Parent is its popup control on the main menu bar, so its Index gives the
 				// position; for example, Tools at index 7 puts the ViEmu menu at 8.
-				iPos = ((CommandBarControl)oMenuBarViewCommandBar1.Parent).Index + 1;
+				iPos = ((CommandBarControl)oToolsCommandBar.Parent).Index + 1;
 
 			    CommandBarControls controls = activeMenuBar.Controls;
 			    m_qViEmuMenu = (CommandBarPopup)controls.Add(MsoControlType.msoControlPopup,
@@ -347,8 +347,7 @@ namespace ViEmuSQL
 				{
 					// Binding strings take the form "scope::keys". Global scope makes
 					// Ctrl+Alt+Shift+V toggle emulation from any window.
-					object [] contextUIGUIDs = new object[] {"Global::Ctrl+Alt+Shift+V"};
-					m_qToggleViEmuCmd.Bindings = contextUIGUIDs;
+					m_qToggleViEmuCmd.Bindings = new object[] {"Global::Ctrl+Alt+Shift+V"};
 				}
 				catch (Exception)
 				{
@@ -462,8 +461,8 @@ namespace ViEmuSQL
 				// one to the hub by its "Keypress" name prefix.
 				applicationObject.Commands.AddNamedCommand(
 					addInInstance, 
-					"Keypress" + keyCmd.Name, 
-					"Keypress" + keyCmd.Name, 
+					sKeypressName, 
+					sKeypressName, 
 					"",
 					true,
 					0,
