@@ -6,6 +6,7 @@ namespace CLI_Helper
 	/// This class is needed as a workaround for a limitation in the language known as 
 	/// "Common Language Infrastructure V2 - ECMA-335 - Partition II Section I Paragraph 9.8.1: Variant Casting", 
 	/// so referred to in the SamplePackage from Microsoft. We need the workaround so that we can cast
+	/// a TFrom to ITagger&lt;T&gt;.
 	/// </summary>
     public sealed class CastWorkaround<TFrom, T> where T : ITag
     {

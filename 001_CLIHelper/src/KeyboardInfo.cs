@@ -41,10 +41,10 @@ namespace CLI_Helper
             // BitConverter follows machine byte order; on little-endian Windows ba[0] is the low
             // byte and ba[1] the high byte. GetAsyncKeyState's low bit only says that the key went
             // down since the last call, so the toggle state is GetKeyState's low bit.
-            bool bToggled = (NativeGetKeyState((int)key) & 1) == 1 ? true : false;
+            bool bToggled = (NativeGetKeyState((int)key) & 1) == 1;
                          
             // determine if key currently depressed
-            bool bPressed = ba[1] == 128 ? true : false;
+            bool bPressed = ba[1] == 128;
             
             // Pressed is true only when the high byte is exactly 128, the sign bit of the short.
             return new KeyStateInfo(key, bPressed,bToggled);
