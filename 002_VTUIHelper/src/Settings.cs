@@ -55,8 +55,8 @@ namespace VTUIHelper
             // throw.
             if (labelLocalDoc.Content.GetType() == typeof(Hyperlink))
             {
-                Hyperlink l = (Hyperlink)labelLocalDoc.Content;
-                l.NavigateUri = new Uri(s);
+                Hyperlink link = (Hyperlink)labelLocalDoc.Content;
+                link.NavigateUri = new Uri(s);
             }
         }
 
@@ -66,9 +66,7 @@ namespace VTUIHelper
             // nothing after it; a null name throws.
             if (s.Length > 0)
             {
-                string ls = "Licensed to: ";
-                ls += s;
-                labelLicense.Content = ls;
+                labelLicense.Content = "Licensed to: " + s;
             }
         }
 
@@ -125,9 +123,9 @@ namespace VTUIHelper
         {
             if (sender.GetType() == typeof(Hyperlink))
             {
-                Hyperlink h = (Hyperlink)sender;
-                if (h.NavigateUri != null)
-                    System.Diagnostics.Process.Start(h.NavigateUri.OriginalString);
+                Hyperlink link = (Hyperlink)sender;
+                if (link.NavigateUri != null)
+                    System.Diagnostics.Process.Start(link.NavigateUri.OriginalString);
             }
         }
 

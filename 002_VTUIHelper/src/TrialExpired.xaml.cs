@@ -31,8 +31,8 @@ namespace VTUIHelper
         {
             // Blocks until the licence dialog closes. A saved key only takes effect after restart,
             // so this window's state does not change.
-            EnterLicense EnterLicense = new EnterLicense();
-            EnterLicense.ShowDialog();
+            EnterLicense enterLicenseDialog = new EnterLicense();
+            enterLicenseDialog.ShowDialog();
         }
     }
 
@@ -62,8 +62,8 @@ namespace VTUIHelper
 
         private void ButtonEnterLicenseKey_Click(object sender, RoutedEventArgs e)
         {
-            EnterLicense EnterLicense = new EnterLicense();
-            EnterLicense.ShowDialog();
+            EnterLicense enterLicenseDialog = new EnterLicense();
+            enterLicenseDialog.ShowDialog();
         }
     }
 }

@@ -26,18 +26,18 @@ namespace VTUIHelper
         private void ButtonOk_Click(object sender, RoutedEventArgs e)
         {
             string keyPath = m_productData.RegistryKey();
-            Microsoft.Win32.RegistryKey system = Microsoft.Win32.Registry.CurrentUser;
+            Microsoft.Win32.RegistryKey root = Microsoft.Win32.Registry.CurrentUser;
             // Opened writable because SetValue follows. A null result means the key does not exist
             // yet, so it is created.
-            Microsoft.Win32.RegistryKey hk = system.OpenSubKey(keyPath, true);
+            Microsoft.Win32.RegistryKey hk = root.OpenSubKey(keyPath, true);
             if (hk == null)
-                hk = system.CreateSubKey(keyPath);
+                hk = root.CreateSubKey(keyPath);
 
             // Stores the inverse of the check box: ticked writes 0, unticked writes 1. This runs
             // whatever the licence dialog did.
             if (hk != null)
             {
-                hk.SetValue("ShowWelcome", DontShowWelcome.IsChecked == null ? (bool?)null : !(bool)DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
+                hk.SetValue("ShowWelcome", !DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
                 hk.Close();
             }
 
@@ -48,8 +48,8 @@ namespace VTUIHelper
         {
             // Modal, so this window waits underneath until the licence dialog closes. A saved key
             // only applies after restart.
-            EnterLicense EnterLicense = new EnterLicense();
-            EnterLicense.ShowDialog();
+            EnterLicense enterLicenseDialog = new EnterLicense();
+            enterLicenseDialog.ShowDialog();
         }
     }
 }

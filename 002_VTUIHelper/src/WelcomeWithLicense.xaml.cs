@@ -32,18 +32,18 @@ namespace VTUIHelper
         {
             // ShowWelcome lives under the current user's hive at the path ProductData gives.
             string keyPath = m_productData.RegistryKey();
-            Microsoft.Win32.RegistryKey system = Microsoft.Win32.Registry.CurrentUser;
+            Microsoft.Win32.RegistryKey root = Microsoft.Win32.Registry.CurrentUser;
             // Opened writable because SetValue follows. A null result means the key does not exist
             // yet, so it is created.
-            Microsoft.Win32.RegistryKey hk = system.OpenSubKey(keyPath, true);
+            Microsoft.Win32.RegistryKey hk = root.OpenSubKey(keyPath, true);
             if (hk == null)
-                hk = system.CreateSubKey(keyPath);
+                hk = root.CreateSubKey(keyPath);
 
             // Stores the inverse of the check box: ticked writes 0 (don't show again), unticked
             // writes 1.
             if (hk != null)
             {
-                hk.SetValue("ShowWelcome", DontShowWelcome.IsChecked == null ? (bool?)null : !(bool)DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
+                hk.SetValue("ShowWelcome", !DontShowWelcome.IsChecked, Microsoft.Win32.RegistryValueKind.DWord);
                 hk.Close();
             }
 

@@ -29,8 +29,8 @@ namespace VTUIHelper
         private void ButtonEnterLicenseKey_Click(object sender, RoutedEventArgs e)
         {
             // Modal. A key saved from here only takes effect after restart.
-            EnterLicense EnterLicense = new EnterLicense();
-            EnterLicense.ShowDialog();
+            EnterLicense enterLicenseDialog = new EnterLicense();
+            enterLicenseDialog.ShowDialog();
         }
     }
 }

@@ -28,9 +28,9 @@ namespace VTUIHelper
 
         private void ButtonEnterLicenseKey_Click(object sender, RoutedEventArgs e)
         {
-            EnterLicense l = new EnterLicense();
+            EnterLicense dialog = new EnterLicense();
             // Modal; this window stays open once the key dialog closes.
-            l.ShowDialog();
+            dialog.ShowDialog();
         }
     }
 }
