@@ -6,9 +6,9 @@
  * As GetAsyncKeyState documents: 0x8000 while the key is down now, and the low bit when it
  * went down since the previous call for that key. GetKeyState: 0x8000 while the key is down,
  * and the low bit while Caps Lock is on (the display's Lock modifier), the one toggle key
- * mapped here. Only the virtual-key codes a caller names
- * with one Keys value are mapped (letters, digits, Shift, Control, Menu, Caps Lock, Escape,
- * Space, Return); any other code, or no display, answers 0.
+ * mapped here. Only the virtual-key codes a caller names with one Keys value are mapped
+ * (letters, digits, Shift, Control, Menu, Caps Lock, Escape, Space, Return); any other code,
+ * or no display, answers 0.
  */
 #include <X11/Xlib.h>
 #include <X11/keysym.h>
