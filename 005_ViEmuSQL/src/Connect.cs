@@ -266,12 +266,7 @@ namespace ViEmuSQL
 					// command, once the button exists. This keeps the icon in step with the enabled
 					// state even when emulation is changed somewhere other than this menu.
 					StatusOption = vsCommandStatus.vsCommandStatusEnabled | vsCommandStatus.vsCommandStatusSupported;
-					if (m_qToggleViEmuBt == null)
-						return;
-					if (Hub.Get().IsViEmuEnabled())
-						m_qToggleViEmuBt.Style = MsoButtonStyle.msoButtonIconAndCaption;
-					else
-						m_qToggleViEmuBt.Style = MsoButtonStyle.msoButtonCaption;
+					CheckAndSetEnableCmdIcon();
 				}
 				else if (CmdName.IndexOf(addInInstance.ProgID + ".Keypress") != -1)
 				{

@@ -15,7 +15,7 @@ namespace VSHub
 		/// The registry value names, after the Settings GetPref getters and in the order of
 		/// SetPrefValues; the defaults are those the Settings constructor sets.
 		/// </summary>
-		internal static readonly string[] PrefNames = { "Enable", "IgnoreCapsLock", "DefaultWinClipboard", "Beep",
+		static readonly string[] PrefNames = { "Enable", "IgnoreCapsLock", "DefaultWinClipboard", "Beep",
 			"InsVSMark", "PreventReadOnly", "UseVSSel", "WinWordWrap", "TextMarkers", "IgnoreCase", "SmartCase",
 			"HLSearch", "IncSearch" };
 		static readonly bool[] PrefDefaults = { true, true, true, true, false, false, false, false, true, true, true, true, true };
@@ -41,11 +41,13 @@ namespace VSHub
 			LicenseData.ShortNameForNewKey = m_productData.ShortName();
 			LicenseData.FullNameForNewKey = m_productData.FullName();
 
-			RegistryKey hk = Registry.CurrentUser.OpenSubKey(m_productData.RegistryKey());
-			for (int i = 0; i < PrefNames.Length; i++)
+			using (RegistryKey hk = Registry.CurrentUser.OpenSubKey(m_productData.RegistryKey()))
 			{
-				object value = hk == null ? null : hk.GetValue(PrefNames[i]);
-				m_prefs[i] = value == null ? PrefDefaults[i] : (int)value != 0;
+				for (int i = 0; i < PrefNames.Length; i++)
+				{
+					object value = hk == null ? null : hk.GetValue(PrefNames[i]);
+					m_prefs[i] = value == null ? PrefDefaults[i] : (int)value != 0;
+				}
 			}
 		}
 
